@@ -133,8 +133,11 @@ public class GameManager : MonoBehaviour {
 		if (isCompleted)
 			return;
 
+		Time.timeScale = 0;
+
 		pnGamePlay.SetActive(false);
 		pnPause.SetActive(true);
+		FindObjectOfType<AudioListener>().enabled = false;
 
 		ConsoliAds.Instance.LoadRewarded(2);
 		ConsoliAds.Instance.ShowRewardedVideo(2);
@@ -184,6 +187,7 @@ public class GameManager : MonoBehaviour {
         if (!levelselectioncheck)
         {
             levelselectioncheck = true;
+            isCompleted = true;
             pnLevelComplete.SetActive(true);
             if (Preferences.Instance.Level >= 8)
                 nextButton.SetActive(false);

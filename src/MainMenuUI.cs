@@ -36,6 +36,20 @@ public class MainMenuUI : MonoBehaviour
 		ConsoliAds.Instance.HideBanner();
     }
 
+    /// <summary>
+    /// Level panel button: a level up to Preferences.Instance.LevelUnlock is selected and loads;
+    /// a locked one loads nothing.
+    /// </summary>
+    public void btn_Level(int level)
+    {
+        PlaySound();
+        if (level <= Preferences.Instance.LevelUnlock)
+        {
+            Preferences.Instance.Level = level;
+            Application.LoadLevel("LoadingScene");
+        }
+    }
+
     public void btn_RemoveAds()
     {
         PlaySound();

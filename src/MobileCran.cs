@@ -129,9 +129,7 @@ public class MobileCran : MonoBehaviour
             case -1: //down
                 if(yAxis <= 0.3210275f)
                 {
-                    // Returning here leaves FixedUpdate, so the rope code below is skipped that
-                    // step too.
-                    return;
+                    break;
                 }
 
                  yAxis -= 0.05f;
