@@ -103,12 +103,18 @@ namespace DG.Tweening
 
         internal static float Mix(float a, float b, float p) => p >= 1 ? b : a + (b - a) * p;
 
+        /// <summary>
+        /// Tweens the given axes only; the others keep what else sets them.
+        /// </summary>
         internal static Tween Vector(Transform t, float duration, Func<Vector3> get, Action<Vector3> set, float? x, float? y, float? z) =>
             To(t, duration, () =>
             {
                 var a = get();
-                var b = new Vector3(x ?? a.x, y ?? a.y, z ?? a.z);
-                return p => set(new Vector3(Mix(a.x, b.x, p), Mix(a.y, b.y, p), Mix(a.z, b.z, p)));
+                return p =>
+                {
+                    var v = get();
+                    set(new Vector3(x == null ? v.x : Mix(a.x, x.Value, p), y == null ? v.y : Mix(a.y, y.Value, p), z == null ? v.z : Mix(a.z, z.Value, p)));
+                };
             });
 
         /// <summary>
