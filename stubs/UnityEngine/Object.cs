@@ -103,10 +103,12 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(g => g.live && g.tag == tag);
 
         /// <summary>
-        /// Calls the method of that name, public or not, on every script of this object.
+        /// Calls the method of that name, public or not, on every script of this object. An
+        /// inactive object gets no messages.
         /// </summary>
         public void SendMessage(string methodName, object value = null)
         {
+            if (!live) return;
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed) Engine.Call(c, methodName, value);
         }
