@@ -84,6 +84,8 @@ public class MobileCran : MonoBehaviour
     float yAxis1 = 0.3766888f;
     void FixedUpdate()
     {
+        StateBody = Mathf.RoundToInt(ControlFreak2.CF2Input.GetAxis("MobilerCranRH"));
+        StateLBow = Mathf.RoundToInt(ControlFreak2.CF2Input.GetAxis("MobilerCraneRV"));
 
         // Falling below this height ends the game, alongside the Destroyer trigger.
         if (gameObject.transform.position.y <= -114.59f)

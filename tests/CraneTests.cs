@@ -1,4 +1,5 @@
 using System.Linq;
+using ControlFreak2;
 using UnityEngine;
 using Xunit;
 
@@ -55,8 +56,9 @@ public class CraneTests : World
     {
         var crane = MobileCrane();
         crane.maxBody = 2;
-        crane.StateBody = 1;
-        crane.StateLBow = 1;
+        crane.minBody = -2;
+        CF2Input.SetAxis("MobilerCranRH", 1);
+        CF2Input.SetAxis("MobilerCraneRV", 1);
         crane.DownPointerDown();
         Engine.Run(2);
         Assert.InRange(crane.body.localEulerAngles.y, 2, 2.4f);
@@ -64,19 +66,27 @@ public class CraneTests : World
         Assert.InRange(crane.rope.transform.localScale.y, 1.0336f, 1.044f);
         crane.DownPointerUp();
         crane.UpPointerDown();
-        crane.StateLBow = -1;
+        CF2Input.SetAxis("MobilerCranRH", -1);
+        CF2Input.SetAxis("MobilerCraneRV", -1);
         Engine.Run(2.5f);
+        Assert.InRange(crane.body.localEulerAngles.y, 357.6f, 358);
         Assert.InRange(crane.cranRod.transform.localScale.y, 0.27f, 0.33f);
         Assert.InRange(crane.rope.transform.localScale.y, 0.09f, 0.1f);
         crane.UpPointerUp();
         Assert.Equal(0, crane.DownUpStat);
+        CF2Input.SetAxis("MobilerCranRH", 0.3f);
+        CF2Input.SetAxis("MobilerCraneRV", 0.3f);
+        var body = crane.body.localEulerAngles.y;
+        Engine.Run(1);
+        Assert.Equal(body, crane.body.localEulerAngles.y);
+        Assert.InRange(crane.cranRod.transform.localScale.y, 0.27f, 0.33f);
     }
 
     [Fact]
     public void RopeMovesWhileTheRodIsHeldInAtItsLimit()
     {
         var crane = MobileCrane();
-        crane.StateLBow = -1;
+        CF2Input.SetAxis("MobilerCraneRV", -1);
         crane.DownPointerDown();
         Engine.Run(1);
         Assert.InRange(crane.rope.transform.localScale.y, 0.87f, 0.88f);
