@@ -50,8 +50,10 @@ public class Hook : MonoBehaviour
                 
             });
         }
-        if (other.gameObject.name == "Position")
+        if (other.gameObject.name == "Position" && placingObject)
         {
+            // The callback below works on this load, as a new one may be picked before it runs.
+            GameObject placed = placingObject;
             placingObject.transform.parent = null;
             // The target is the first child of Position. The tweens below read its pose now,
             // before the deferred Destroy removes it.
@@ -61,8 +63,7 @@ public class Hook : MonoBehaviour
             placingObject.transform.DOScale(1f, 1f);
             placingObject.transform.DORotate(pos.transform.rotation.eulerAngles, 1).OnComplete(() =>
             {
-                placingObject.GetComponent<BoxCollider>().enabled = true;
-                placingObject = null;
+                placed.GetComponent<BoxCollider>().enabled = true;
                 // Counts completed placements. The seventh shows the second set of objects after
                 // 1.5 s.
                 count++;
@@ -75,6 +76,7 @@ public class Hook : MonoBehaviour
             });
            FindObjectOfType<ProgressBar>().Progress(100);
             isPick = false;
+            placingObject = null;
         }
     }
     IEnumerator WaitToStartTowerCrane()

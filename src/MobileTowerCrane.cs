@@ -57,8 +57,8 @@ public class MobileTowerCrane : MonoBehaviour
         {
             hook.transform.position = followPoint.transform.position;
         hook.transform.rotation = followPoint.transform.rotation;
-        // Only the y component of the current quaternion is kept, with w set to zero.
-        rope.transform.rotation = new Quaternion(0, rope.transform.rotation.y, 0, 0);
+        // Only the yaw of the current rotation is kept, so the rope hangs upright.
+        rope.transform.rotation = Quaternion.Euler(0, rope.transform.eulerAngles.y, 0);
 
 
         // The motor sound plays only while some control is held in either direction.

@@ -136,9 +136,11 @@ public class PalletJack : MonoBehaviour
                 myObject.transform.DORotate(new Vector3(loaderPlacePos.transform.eulerAngles.x, loaderPlacePos.transform.eulerAngles.y, loaderPlacePos.transform.eulerAngles.z), 2f);
                 myObject.transform.DOMove(loaderPlacePos.transform.position, 1).OnComplete(() =>
                 {
-                    // On levels 9 and 3 the jack keeps control. Other levels switch to the loader.
+                    // On levels 9 and 3 the jack keeps control and can pick again. Other levels
+                    // switch to the loader.
                     if (Preferences.Instance.Level == 9 || Preferences.Instance.Level == 3) //Pallet jack only bring object from lift to loader
                     {
+                        picked = false;
                     }
                     else
                     {

@@ -16,6 +16,7 @@ public class ProgressBar : MonoBehaviour
     public int totalObjects;
     private float percentage;
     private int currCount;
+    private bool completing;
 
     private void Start()
     {
@@ -50,8 +51,10 @@ public class ProgressBar : MonoBehaviour
                     allControls.SetActive(false);
                     craneConstrols.SetActive(false);
                 }
-                else
+                else if (!completing)
                 {
+                    // Scheduled once, not on every frame of the fill.
+                    completing = true;
                     Invoke("WaitInComplete", 2f);
                 }
             }

@@ -69,11 +69,12 @@ public class WellConstruction : MonoBehaviour
         }
         else if (Preferences.Instance.Level == 6)
         {
-            // Levels 6 and 7 also schedule completion at 176 and 159 pieces.
+            // Levels 6 and 7 end the build and schedule completion at 176 and 159 pieces.
             if (n >= 176)
             {
                 StartCoroutine(WaitForComplete());
                 placingPrefab.SetActive(false);
+                return;
             }
         }
         else if (Preferences.Instance.Level == 7)
@@ -82,6 +83,7 @@ public class WellConstruction : MonoBehaviour
             {
                 StartCoroutine(WaitForComplete());
                 placingPrefab.SetActive(false);
+                return;
             }
         }
 

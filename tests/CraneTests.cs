@@ -127,6 +127,7 @@ public class CraneTests : World
         crane.maxLBow = 1;
         crane.extendPart1.transform.localEulerAngles = crane.extendPart2.transform.localEulerAngles = new Vector3(0, -90, 0);
         crane.followPoint.position = new Vector3(1, 2, 3);
+        crane.rope.transform.rotation = Quaternion.Euler(10, 30, 0);
         crane.StateBody = crane.StateLBow = crane.StateExtexShrink = crane.DownUpStat = -1;
         Engine.Run(0.5f);
         crane.StateBody = crane.StateLBow = 1;
@@ -137,6 +138,7 @@ public class CraneTests : World
         Assert.InRange(crane.extendPart1.transform.localPosition.x, -0.1001f, -0.0809f);
         Assert.InRange(crane.rope.transform.localScale.y, 0.01652f, 0.01663f);
         Assert.Equal(new Vector3(1, 2, 3), crane.hook.transform.position);
+        Assert.Equal(new Vector3(0, 30, 0), crane.rope.transform.eulerAngles);
         crane.StateBody = crane.StateLBow = crane.StateExtexShrink = crane.DownUpStat = 0;
         Engine.Run(0.05f);
         Assert.False(crane.audioSource.enabled);

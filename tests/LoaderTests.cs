@@ -270,5 +270,8 @@ public class LoaderTests : World
         Assert.Equal(handover, jack.loader.GetComponent<RCC_CarControllerV3>().canControl);
         Assert.Equal(handover, jack.playerCam.activeSelf && jack.arrows.activeSelf);
         Assert.Equal(handover ? jack.loader.transform : null, jack.playerCam.GetComponent<RCC_Camera>().playerCar);
+        var next = Go("next", "PickAble");
+        jack.gameObject.SendMessage("OnCollisionEnter", new Collision(Add<BoxCollider>(next).gameObject));
+        Assert.Equal(handover ? null : next, jack.myObject);
     }
 }

@@ -127,30 +127,39 @@ public class TaskTests : World
         Assert.Equal("50%", bar.progressCount.text);
     }
 
-    [Fact]
-    public void WellPiecesAreRebuiltOneByOneAndTheLevelCompletes()
+    /// <summary>
+    /// A builder, a camera, a "Blinking" marker and a "Well" of pieces in a row, on that level.
+    /// </summary>
+    static (WellConstruction, GameObject) Well(int level, int pieces)
     {
-        Level(5);
-        var gm = Manager();
-        var cam = Go().AddComponent<FreeLookCam>();
-        cam.gameObject.AddComponent<ProtectCameraFromWallClip>();
+        Level(level);
+        Go().AddComponent<FreeLookCam>().gameObject.AddComponent<ProtectCameraFromWallClip>();
         var builder = Wire<WellConstruction>();
         builder.isAllow = true;
         builder.gameObject.AddComponent<MeshRenderer>();
         builder.placingPrefab.AddComponent<MeshRenderer>();
         builder.placingPrefab.AddComponent<MeshFilter>();
-        var blinking = Go("blink", "Blinking");
+        Go("blink", "Blinking");
         var well = Go("well", "Well");
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < pieces; i++)
         {
             var piece = Child(well, "piece");
             piece.transform.position = new Vector3(i, 2, 0);
             piece.AddComponent<MeshRenderer>();
             piece.AddComponent<MeshFilter>().mesh = new Mesh();
         }
+        return (builder, well);
+    }
+
+    [Fact]
+    public void WellPiecesAreRebuiltOneByOneAndTheLevelCompletes()
+    {
+        var gm = Manager();
+        var (builder, well) = Well(5, 3);
+        var cam = Object.FindObjectOfType<FreeLookCam>();
         Touch(builder, well);
         Touch(builder, well);
-        Assert.False(blinking.activeSelf);
+        Assert.Null(GameObject.FindGameObjectWithTag("Blinking"));
         Assert.Equal(builder.level5NewCamTarget.transform, cam.Target);
         Assert.Equal(40, cam.GetComponent<ProtectCameraFromWallClip>().closestDistance);
         Engine.Run(1.6f);
@@ -165,6 +174,18 @@ public class TaskTests : World
         Engine.Run(2.8f);
         Assert.False(gm.pnLevelComplete.activeSelf);
         Engine.Run(0.2f);
+        Assert.True(gm.pnLevelComplete.activeSelf);
+    }
+
+    [Fact]
+    public void WellOnLevelSixEndsItsBuildAtPiece176AndCompletes()
+    {
+        var gm = Manager();
+        var (builder, well) = Well(6, 177);
+        builder.timeSpeed = 0.1f;
+        Touch(builder, well);
+        Engine.Run(25);
+        Assert.Equal(177 + 176, well.transform.childCount);
         Assert.True(gm.pnLevelComplete.activeSelf);
     }
 
