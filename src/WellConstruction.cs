@@ -19,7 +19,7 @@ public class WellConstruction : MonoBehaviour
 
     int total;
     int current;
-    GameObject temp;
+    GameObject well;
     Vector3 currentPos, currentScale, orgScale;
     Quaternion currentRot;
 
@@ -30,10 +30,10 @@ public class WellConstruction : MonoBehaviour
         {
             // Untagging stops a second entry from restarting the build.
             other.tag = "Untagged";
-            temp = other.gameObject;
+            well = other.gameObject;
             // Needs an active object tagged "Blinking" in the scene.
             GameObject.FindGameObjectWithTag("Blinking").gameObject.SetActive(false);
-            total = temp.transform.childCount;
+            total = well.transform.childCount;
             current = 0;
             // Starts the shrink from this object's current scale.
             orgScale = transform.localScale;
@@ -91,20 +91,20 @@ public class WellConstruction : MonoBehaviour
         // → 0.5625.
         orgScale -= new Vector3(orgScale.x / total, orgScale.y / total, orgScale.z / total);
         transform.DOScale(orgScale, timeSpeed);
-        currentPos = temp.transform.GetChild(current).transform.position;
-        currentRot = temp.transform.GetChild(current).transform.rotation;
-        currentScale = temp.transform.GetChild(current).transform.localScale;
-        GameObject temp3 = Instantiate(placingPrefab, transform.position, currentRot);
+        currentPos = well.transform.GetChild(current).transform.position;
+        currentRot = well.transform.GetChild(current).transform.rotation;
+        currentScale = well.transform.GetChild(current).transform.localScale;
+        GameObject piece = Instantiate(placingPrefab, transform.position, currentRot);
         // The copy borrows the child's material and mesh.
-        temp3.GetComponent<MeshRenderer>().material = temp.transform.GetChild(current).GetComponent<MeshRenderer>().material;
-        temp3.transform.SetParent(temp.transform);
-        temp3.GetComponent<MeshFilter>().mesh = temp.transform.GetChild(current).GetComponent<MeshFilter>().mesh;
-        temp3.transform.rotation = currentRot;
+        piece.GetComponent<MeshRenderer>().material = well.transform.GetChild(current).GetComponent<MeshRenderer>().material;
+        piece.transform.SetParent(well.transform);
+        piece.GetComponent<MeshFilter>().mesh = well.transform.GetChild(current).GetComponent<MeshFilter>().mesh;
+        piece.transform.rotation = currentRot;
         // Axes grow from the prefab's scale to the child's.
-        temp3.transform.DOScaleX(currentScale.x, timeSpeed);
-        temp3.transform.DOScaleY(currentScale.y, timeSpeed);
-        temp3.transform.DOScaleZ(currentScale.z, timeSpeed);
-        temp3.transform.DOMove(currentPos, timeSpeed).OnComplete(() =>
+        piece.transform.DOScaleX(currentScale.x, timeSpeed);
+        piece.transform.DOScaleY(currentScale.y, timeSpeed);
+        piece.transform.DOScaleZ(currentScale.z, timeSpeed);
+        piece.transform.DOMove(currentPos, timeSpeed).OnComplete(() =>
         {
             current++;
             ConstructionMagic(current);
