@@ -80,8 +80,8 @@ public class MobileCran : MonoBehaviour
         }
     }
 
-    float yAxis = 0.3210275f;
-    float yAxis1 = 0.3766888f;
+    float rodScaleY = 0.3210275f;
+    float ropeScaleY = 0.3766888f;
     void FixedUpdate()
     {
         StateBody = Mathf.RoundToInt(ControlFreak2.CF2Input.GetAxis("MobilerCranRH"));
@@ -124,19 +124,17 @@ public class MobileCran : MonoBehaviour
         {
             case 1: //up
                 // Extension has no upper limit; it grows 0.05 every physics step while held.
-                yAxis += 0.05f;
-                float xloc1 = Mathf.Abs(0 - yAxis);
-                cranRod.transform.localScale = new Vector3(cranRod.transform.localScale.x, xloc1, cranRod.transform.localScale.z);
+                rodScaleY += 0.05f;
+                cranRod.transform.localScale = new Vector3(cranRod.transform.localScale.x, rodScaleY, cranRod.transform.localScale.z);
                 break;
             case -1: //down
-                if(yAxis <= 0.3210275f)
+                if(rodScaleY <= 0.3210275f)
                 {
                     break;
                 }
 
-                 yAxis -= 0.05f;
-                float xloc = Mathf.Abs(0 - yAxis);
-                cranRod.transform.localScale = new Vector3(cranRod.transform.localScale.x, xloc, cranRod.transform.localScale.z);
+                 rodScaleY -= 0.05f;
+                cranRod.transform.localScale = new Vector3(cranRod.transform.localScale.x, rodScaleY, cranRod.transform.localScale.z);
 
             
             break;
@@ -144,15 +142,14 @@ public class MobileCran : MonoBehaviour
 
         if (DownUpStat == -1) //Up
         {
-            if(yAxis1 <= 0.1f)
+            if(ropeScaleY <= 0.1f)
             {
                 return;
             }
             // Rope length moves 0.01 per step between 0.1 and 1.033676; a step can overshoot a
             // limit by up to 0.01.
-            yAxis1 -= 0.01f;
-            float xloc = Mathf.Abs(0 - yAxis1);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, xloc, rope.transform.localScale.z);
+            ropeScaleY -= 0.01f;
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScaleY, rope.transform.localScale.z);
             
         }
 
@@ -165,14 +162,13 @@ public class MobileCran : MonoBehaviour
                 StartCoroutine(WaitToTrue());
                 return;
             }
-            if(yAxis1 >= 1.033676f)
+            if(ropeScaleY >= 1.033676f)
             {
                 return;
             }
 
-            yAxis1 += 0.01f;
-            float xloc = Mathf.Abs(0 - yAxis1);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, xloc, rope.transform.localScale.z);
+            ropeScaleY += 0.01f;
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScaleY, rope.transform.localScale.z);
 
          }
             

@@ -48,7 +48,7 @@ public class MobileTowerCrane : MonoBehaviour
         }
     }
 
-    float yAxis = 0.005611429f;
+    float ropeScaleY = 0.005611429f;
     void FixedUpdate()
     {
 
@@ -141,26 +141,24 @@ public class MobileTowerCrane : MonoBehaviour
         {
              // Rope scale stays between 0.005611429 and 0.01652665, changing 0.0001 per step,
              // about 109 steps end to end.
-             if(yAxis <= 0.005611429f)
+             if(ropeScaleY <= 0.005611429f)
             {
                 return;
             }
 
-            yAxis -= 0.0001f;
-            float xloc = Mathf.Abs(0 - yAxis);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, xloc, rope.transform.localScale.z);
+            ropeScaleY -= 0.0001f;
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScaleY, rope.transform.localScale.z);
         }
 
         if (DownUpStat == -1) //down
         {
-            if(yAxis >= 0.01652665f)
+            if(ropeScaleY >= 0.01652665f)
             {
                 return;
             }
 
-            yAxis += 0.0001f;
-            float xloc = Mathf.Abs(0 - yAxis);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, xloc, rope.transform.localScale.z);
+            ropeScaleY += 0.0001f;
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, ropeScaleY, rope.transform.localScale.z);
         }
 
         }

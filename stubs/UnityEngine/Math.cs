@@ -148,8 +148,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Abs(float f) => Math.Abs(f);
-
         // Halves round to the even number, as in Unity.
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
