@@ -45,7 +45,7 @@ public class ExcavatorControl : MonoBehaviour
     float angle;
     GameObject pickObject;
     public GameManager gm;
-    int i=0;
+    int characterIndex=0;
 
 
     public GameObject[] ch;
@@ -84,8 +84,7 @@ public class ExcavatorControl : MonoBehaviour
                 // particle system. That is why the closures below can switch sparks on and off
                 // later.
                 ParticleSystem.EmissionModule em = p.emission;
-                GameObject wood = null;
-               wood = other.gameObject;
+                GameObject wood = other.gameObject;
                 print(wood.gameObject.name);
                 wood.transform.parent = woodPos.transform;
                 wood.transform.localPosition = new Vector3(0f,0f,0f);
@@ -199,29 +198,30 @@ public class ExcavatorControl : MonoBehaviour
             }
         }
         
-        // Rescue task: i indexes ch, the character being carried. A survivor trigger seats ch[i]
-        // on the machine and shows the drop point. The drop point returns ch[i] to the world,
-        // shows the next survivor and advances i. The level completes after two deliveries.
+        // Rescue task: characterIndex indexes ch, the character being carried. A survivor trigger
+        // seats that character on the machine and shows the drop point. The drop point returns it
+        // to the world, shows the next survivor and advances characterIndex. The level completes
+        // after two deliveries.
         if(other.gameObject.tag=="Survive" && pickNow==true)
         {
-            ch[i].transform.parent = pickObjectsParent.transform;
-            ch[i].transform.localPosition = new Vector3(-0.000519f, -0.003162f, -0.001632f);
-            ch[i].transform.DOLocalRotate(new Vector3(7.955f, 192.877f, 0.6760001f), 0.1f);
-            ch[i].GetComponent<Animation>().CrossFade("sit");
+            ch[characterIndex].transform.parent = pickObjectsParent.transform;
+            ch[characterIndex].transform.localPosition = new Vector3(-0.000519f, -0.003162f, -0.001632f);
+            ch[characterIndex].transform.DOLocalRotate(new Vector3(7.955f, 192.877f, 0.6760001f), 0.1f);
+            ch[characterIndex].GetComponent<Animation>().CrossFade("sit");
             drop.SetActive(true);
             other.gameObject.SetActive(false);              
 
         }
         if (other.gameObject.tag == "Drop")
         {
-            ch[i].transform.parent = null;
+            ch[characterIndex].transform.parent = null;
             // With no parent, localPosition is the world position.
-            ch[i].transform.localPosition = other.gameObject.transform.position;
-            ch[i].transform.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.1f);
-            ch[i].GetComponent<Animation>().CrossFade("idle");
+            ch[characterIndex].transform.localPosition = other.gameObject.transform.position;
+            ch[characterIndex].transform.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.1f);
+            ch[characterIndex].GetComponent<Animation>().CrossFade("idle");
             survive.SetActive(true);
-            i++;
-            if(i>=2)
+            characterIndex++;
+            if(characterIndex>=2)
             {
                 gm.LevelComplete();
 
