@@ -69,7 +69,7 @@ public class FrontLoader : MonoBehaviour
 
     public void DestroyWalls(GameObject other)
     {
-        GameObject g = Instantiate(bricksPrefab, other.transform.position, Quaternion.identity);
+        Instantiate(bricksPrefab, other.transform.position, Quaternion.identity);
         Destroy(other.gameObject);
         totalObject--;
         // Wood instructions appear 2.5 s after exactly four objects remain on level 5.
@@ -104,7 +104,7 @@ public class FrontLoader : MonoBehaviour
         totalObject--;
         // other's position is still readable here because Destroy takes effect at the end of the
         // frame.
-        GameObject g = Instantiate(breakStonePrefab, other.transform.position, Quaternion.identity);
+        Instantiate(breakStonePrefab, other.transform.position, Quaternion.identity);
     }
     IEnumerator SwitchToExcvator()
     {

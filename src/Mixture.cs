@@ -59,8 +59,6 @@ public class Mixture : MonoBehaviour
         }
     }
 
-    static TweenCallback kf;
-
     private void Update()
     {
         // The drum turns at 50 degrees per second every frame, even while it is tilted for
