@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour {
 		// again.
 		if (Preferences.Instance.Level < levelManager.Levels.Length)
 		{
-			Preferences.Instance.Level = ++Preferences.Instance.Level;
+			Preferences.Instance.Level++;
 		}
 		Application.LoadLevel("LoadingScene");
 	}

@@ -34,11 +34,11 @@ public class ProgressBar : MonoBehaviour
     public void Progress(int completeValue)
     {
         currCount++;
-        percentage = ((float)currCount / (float)totalObjects) * 100;
-        progressCount.text = ((percentage).ToString());
+        percentage = ((float)currCount / totalObjects) * 100;
+        progressCount.text = percentage.ToString();
 
         // The text follows the fill while it animates, so it counts up over 2 s.
-        fillImage.DOFillAmount((percentage) / 100, 2f).OnUpdate(() =>
+        fillImage.DOFillAmount(percentage / 100, 2f).OnUpdate(() =>
         {
             progressCount.text = (int)(fillImage.fillAmount * 100) + "%";
             if (percentage >= completeValue)
@@ -58,7 +58,7 @@ public class ProgressBar : MonoBehaviour
                     Invoke("WaitInComplete", 2f);
                 }
             }
-        }).WaitForCompletion(); ;
+        }).WaitForCompletion();
     }
 
     void WaitInComplete()

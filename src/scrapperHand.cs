@@ -32,7 +32,7 @@ public class scrapperHand : MonoBehaviour
             var em = mySnow.emission;
             em.enabled = true;
 
-            if (em.enabled = true)
+            if (em.enabled)
             {
                 // Shrinks to zero over 1.5 s after a 1 s delay.
                 other.gameObject.transform.DOScale(0, 1.5f).SetDelay(1f);
