@@ -31,12 +31,12 @@ public class GameManager : MonoBehaviour {
 
 	public UnityEngine.UI.Image blkScreen;
 
-    private bool levelselectioncheck;
+    private bool levelCompleteShown;
     // Use this for initialization
     void Start () {
 		ConsoliAds.Instance.HideBanner();
 
-		levelselectioncheck = false;
+		levelCompleteShown = false;
 		startblackScreen ();
 		AudioListener.pause = false;
 		if(!levelManager){
@@ -184,9 +184,9 @@ public class GameManager : MonoBehaviour {
 	public void LevelComplete()
 	{
         // Runs once per scene load, so unlocking and ads are not repeated.
-        if (!levelselectioncheck)
+        if (!levelCompleteShown)
         {
-            levelselectioncheck = true;
+            levelCompleteShown = true;
             isCompleted = true;
             pnLevelComplete.SetActive(true);
             if (Preferences.Instance.Level >= 8)

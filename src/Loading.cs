@@ -14,15 +14,15 @@ public class Loading : MonoBehaviour
     public int id=1;
     float n;
     int value;
-    bool allow1 = false;
-    bool allow2 = false;
+    bool fillFinished = false;
+    bool loadFinished = false;
     // Start is called before the first frame update
     void Start()
     {
         ConsoliAds.Instance.ShowInterstitial(1);
         ConsoliAds.Instance.ShowBanner(1);
-        allow1 = false;
-        allow2 = false;
+        fillFinished = false;
+        loadFinished = false;
         Time.timeScale = 1;
         fill.DOFillAmount(0,0).OnComplete(() =>
         {
@@ -34,18 +34,18 @@ public class Loading : MonoBehaviour
         });
         fill.DOFillAmount(1, 9).SetEase(Ease.Linear).OnComplete(() =>
         {
-            allow1 = true;
+            fillFinished = true;
         });
 
     }
 
     private void FixedUpdate()
     {
-        if(allow1 && allow2)
+        if(fillFinished && loadFinished)
         {
             // Flags are cleared so the black screen and activation are triggered once.
-            allow1 = false;
-            allow2 = false;
+            fillFinished = false;
+            loadFinished = false;
             // The 0.2 s delay lets the black screen show before the new scene replaces this one.
             Invoke("activation", 0.2f);
             Invoke("onblackscreen", 0f);
@@ -66,7 +66,7 @@ public class Loading : MonoBehaviour
         {
             Image.DOFillAmount(1, 0).OnComplete(() =>
             {
-                allow2 = true;
+                loadFinished = true;
                 
             }).WaitForCompletion();
         }

@@ -16,7 +16,7 @@ public class PumpFiller : MonoBehaviour
     public GameObject part2;
     public GameObject fillingParticles;
     private bool moveLeft;
-    private bool moveRigh;
+    private bool moveRight;
     public GameObject collectionDetector;
     public float rotateSpeed = 10;
     int count;
@@ -47,7 +47,7 @@ public class PumpFiller : MonoBehaviour
     void Update()
     {
         // Right wins when both buttons are held.
-        if (moveRigh)
+        if (moveRight)
         {
             basePart.transform.Rotate(Vector3.down * rotateSpeed * Time.deltaTime);
         }
@@ -113,10 +113,10 @@ public class PumpFiller : MonoBehaviour
     }
     public void DownPointerRight()
     {
-        moveRigh = true;
+        moveRight = true;
     }
     public void UpPointerRight()
     {
-        moveRigh = false;
+        moveRight = false;
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WayPoints : MonoBehaviour
 {
-    Transform[] thaArray;
+    Transform[] transforms;
     
     public Color rayColor = Color.red;
 
@@ -16,9 +16,9 @@ public class WayPoints : MonoBehaviour
 	void OnDrawGizmos()
 	{
 		Gizmos.color = rayColor;
-        thaArray = GetComponentsInChildren<Transform>();
+        transforms = GetComponentsInChildren<Transform>();
 		paht_objs.Clear();
-		foreach (Transform path_object in thaArray)
+		foreach (Transform path_object in transforms)
 		{
 			// GetComponentsInChildren includes this object's own transform, so it is skipped.
 			if (path_object != transform)
